@@ -34,6 +34,10 @@ public class BGMController : MonoBehaviour
             Testing = true;
             StartCoroutine(DefaultBGM());
         }
+        else
+        {
+            Testing = false;
+        }
 
         Aud.clip = BGM[bgm];
         Aud.Play();
