@@ -329,13 +329,13 @@ public class PlayerControl : MonoBehaviour
             DashEffect.Play();  //障害物衝突時にエフェクトがリザルトに映らないように
         }
 
-        //衝突時に敵にあたったら
-        if (Other.gameObject.tag == "Enemy")
+        //衝突時に敵にあたったら(ゲーム進行中のみ)
+        if (Other.gameObject.tag == "Enemy" & GameDirector.GameProcessing)
         {
             GameDirector.Heal = false;
 
-            // HP is decremented on every enemy collision, including repeated contacts with the
-            // same enemy.
+            // HP is decremented on every enemy collision while the game runs, including repeated
+            // contacts with the same enemy.
             SystemSettings.LoadedData.HitPoint--;   //HitPoint減少
             GameDirector.Acv14Count++;              //DefenseLessCount加算
 

@@ -173,6 +173,10 @@ public class PlayerTests
         Assert.Equal(0, Body.velocity.z);
         Assert.False(Anim.GetBool("Run"));
         Assert.True(Stage.GameDirector.Acv18);
+        HitRabbit();
+        Assert.Equal(3, Save.HitPoint);
+        Engine.Run(3.2f);
+        Assert.False(Stage.GameOverPanel.activeSelf);
         var toCamera = Stage.Camera.transform.position - Stage.Player.transform.position;
         toCamera.y = 0;
         var facing = Stage.Player.transform.rotation * Vector3.forward;
