@@ -4,7 +4,7 @@ using Xunit;
 // The scene and the frame loop are one for the whole process.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Jobs 1 to 7: a stage from GameStart on, the player moving on its own physics.
+// A stage from GameStart on, the player moving on its own physics.
 public class PlayerTests
 {
     readonly Stage Stage = new Stage();

@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Jobs 8 to 13: what the scene's scripts do at start-up, from the save, and the BGM picker.
+// What the scene's scripts do at start-up, from the save, and the BGM picker.
 public class SceneTests : IDisposable
 {
     static void Save(string json) => File.WriteAllText("SaveData.json", json);
