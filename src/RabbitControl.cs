@@ -36,7 +36,7 @@ public class RabbitControl : MonoBehaviour
         // Clamping to exactly ±2 makes the equality checks below reliable for detecting the turn
         // points.
         RabbitCoord.x = Mathf.Clamp(RabbitCoord.x, -AxisRes, AxisRes);
-        transform.position = new Vector3(RabbitCoord.x, RabbitCoord.y, RabbitCoord.z);
+        transform.position = RabbitCoord;
 
         // Turn keeps its value between the ends, so the rabbit continues in one direction until it
         // reaches the other edge.
