@@ -113,7 +113,7 @@ public class PlayerControl : MonoBehaviour
     {
         ForwardSpeed = 0;
         BaseForwardSpeed = 6;
-        ForwardSpeedMAX = 6;
+        ForwardSpeedMAX = BaseForwardSpeed;
         DashSECycle = 2.426f;
         JumpPower = 6.5f;
         JumpButtonDown = false;
